@@ -1,0 +1,8 @@
+using Newtonsoft.Json;
+
+namespace IntegracaoMoovinV2.Models
+{
+    internal class Characteristic
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace IntegracaoMoovinV2.Models
+{
+    public class SincronizationRow
+    {
+    }
+}
