@@ -58,6 +58,11 @@ namespace IntegracaoMoovinV2
                 stockController.CreateOrAlterStock();
                 Log.WriteLog("Integração de estoque - Fim");
 
+                Log.WriteLog("Integração de pedidos - Início");
+                OrderController orderController = new OrderController();
+                orderController.ImportOrder();
+                Log.WriteLog("Integração de pedidos - Fim");
+
             }
             catch (Exception e)
             {

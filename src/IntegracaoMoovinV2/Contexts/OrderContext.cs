@@ -155,6 +155,7 @@ namespace IntegracaoMoovinV2.Contexts
                     dbconn.Open();
                     using (OracleCommand command = new OracleCommand(sql, dbconn))
                     {
+                        command.BindByName = true;
                         command.Parameters.Add("codigo", orderItem.VariationSku);
                         command.Parameters.Add("produtoCodigo", orderItem.Id);
                         command.Parameters.Add("produtoCodigoCor", null);
@@ -207,6 +208,7 @@ namespace IntegracaoMoovinV2.Contexts
                     dbconn.Open();
                     using (OracleCommand command = new OracleCommand(sql, dbconn))
                     {
+                        command.BindByName = true;
                         command.Parameters.Add("codigo", customer.Id);
                         command.Parameters.Add("nome", customer.Name);
                         command.Parameters.Add("telefoneResidencial", null);
@@ -286,6 +288,7 @@ namespace IntegracaoMoovinV2.Contexts
                     dbconn.Open();
                     using (OracleCommand command = new OracleCommand(sql, dbconn))
                     {
+                        command.BindByName = true;
                         command.Parameters.Add("nome", order.Customer.Name);
                         command.Parameters.Add("rg", order.Customer.Document);
                         command.Parameters.Add("endereco", order.ShippingAddress.Street);
@@ -325,8 +328,7 @@ namespace IntegracaoMoovinV2.Contexts
                               :IDENTIFICADORCONTA, :NOMECONTA, :CODIGOPEDIDO 
                               FROM DUAL 
                               WHERE NOT EXISTS 
-                              (SELECT CODIGO_PEDIDO FROM temp_ec_transacao WHERE CODIGO_PEDIDO = :codigoPedido 
-                              AND IDENT != :codigoPedido)";
+                              (SELECT CODIGO_PEDIDO FROM temp_ec_transacao WHERE CODIGO_PEDIDO = :codigoPedido)";
             try
             {
                 string conn = AppSettings.GetValue("connectionString");
@@ -335,6 +337,7 @@ namespace IntegracaoMoovinV2.Contexts
                     dbconn.Open();
                     using (OracleCommand command = new OracleCommand(sql, dbconn))
                     {
+                        command.BindByName = true;
                         command.Parameters.Add("data", Convert.ToDateTime(order.CreatedAt).ToString("dd/MM/yyyy"));
                         command.Parameters.Add("codFormaPagamento", order.Payments[0].Method.Id);
                         command.Parameters.Add("formaPagamento", order.Payments[0].Method.Type);
@@ -385,6 +388,7 @@ namespace IntegracaoMoovinV2.Contexts
                     dbconn.Open();
                     using (OracleCommand command = new OracleCommand(sql, dbconn))
                     {
+                        command.BindByName = true;
                         command.Parameters.Add("modalidade", shipping.Method.CarrierName);
                         command.Parameters.Add("codigoRastreio", shipping.Tracking.Code);
                         command.Parameters.Add("valorTransporte", shipping.PricePaid);

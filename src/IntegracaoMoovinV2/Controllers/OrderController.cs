@@ -38,7 +38,7 @@ namespace IntegracaoMoovinV2.Controllers
                      //Salvando as transações
                     _context.SaveOrderTransaction(order);
                     //Salvando o cliente
-                    if(!_context.OrderExists(order.Id)){
+                    if(!_context.CustomerExists(order.Customer.Id, order.Id)){
                         _context.SaveCustomer(order.Customer, order.Id);    
                     }
 

@@ -28,6 +28,7 @@ namespace IntegracaoMoovinV2.Controllers
                                     }
                                 };
                                 var priceCreateResponse = PriceRequests.CreateUpdatePrice(price.gradeProduto, newPrice);
+                                _context.SaveStatus(Convert.ToInt64(price.gradeProduto), priceCreateResponse.IsSuccessful ? "S" : "E");
                             }
                             else{
                                 Log.WriteLog("Erro ao pesquisar preço atual do produto. Erro: "+response.StatusDescription+" "+response.ErrorMessage);
@@ -46,6 +47,7 @@ namespace IntegracaoMoovinV2.Controllers
                                 }
                             };
                             var priceUpdateResponse = PriceRequests.CreateUpdatePrice(price.gradeProduto, newPrice);
+                            _context.SaveStatus(Convert.ToInt64(price.gradeProduto), priceUpdateResponse.IsSuccessful ? "S" : "E");
                             if(!priceUpdateResponse.IsSuccessful){
                                 Log.WriteLog("Erro ao atualizar o preço do produto. Erro "+priceUpdateResponse.StatusDescription+" "+priceUpdateResponse.ErrorMessage);
                             }

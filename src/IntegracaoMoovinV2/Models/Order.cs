@@ -78,10 +78,10 @@ namespace IntegracaoMoovinV2.Models
     public class Payment
     {
         [JsonProperty("method")]
-        public Method Method { get; set; }
+        public PaymentMethod Method { get; set; }
     }
 
-    public class Method{
+    public class PaymentMethod{
         [JsonProperty("id")]
         public string Id { get; set; }
         [JsonProperty("type")]

@@ -410,7 +410,7 @@ namespace IntegracaoMoovinV2.Controllers
                     imagesToUpdate.AddRange(images);
 
                     // Objeto de retorno, evita problemas na criação do JSON e no envio da requisição.
-                    Product updatedProduct = new Product { Images = imagesToUpdate };
+                    Product updatedProduct = new Product { Images = imagesToUpdate, active = true };
 
                     // Realiza a serialização com a lista de imagens alterada para ser utilizada na atualização.
                     var jsonString = JsonConvert.SerializeObject(updatedProduct, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
