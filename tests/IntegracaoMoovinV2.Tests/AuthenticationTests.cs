@@ -36,8 +36,7 @@ namespace IntegracaoMoovinV2.Tests
         [Fact]
         public async Task ARefusalReturnsFalseLeavesNoTokenAndIsLogged()
         {
-            await standIns.Moovin.StopAsync();
-            await standIns.StartMoovin("--clientSecret", "outro-segredo");
+            await standIns.RestartMoovin("--clientSecret", "outro-segredo");
             AppSettings.Token = null;
 
             Assert.False(Authorization.Authenticate());

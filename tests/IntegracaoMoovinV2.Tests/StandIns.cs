@@ -51,10 +51,16 @@ namespace IntegracaoMoovinV2.Tests
             await Moovin.StartAsync();
         }
 
-        public async Task Reset()
+        // A new, empty Moovin stand-in; extra arguments replace the service's settings.
+        public async Task RestartMoovin(params string[] extra)
         {
             await Moovin.StopAsync();
-            await StartMoovin();
+            await StartMoovin(extra);
+        }
+
+        public async Task Reset()
+        {
+            await RestartMoovin();
             foreach (Match table in Regex.Matches(schema, @"CREATE TABLE (\w+)"))
             {
                 Execute("DELETE FROM " + table.Groups[1].Value);

@@ -49,8 +49,7 @@ namespace IntegracaoMoovinV2.Tests
         [Fact]
         public async Task ARefusedAuthenticationStopsTheCycle()
         {
-            await standIns.Moovin.StopAsync();
-            await standIns.StartMoovin("--accountId", "outra-conta");
+            await standIns.RestartMoovin("--accountId", "outra-conta");
 
             string log = await RunCycleUntil("Erro Autenticação");
 
