@@ -114,7 +114,7 @@ namespace IntegracaoMoovinV2.Tests
 
         private const string Order = """
             {"status": "PAID", "createdAt": "2026-12-10T10:00:00Z", "updatedAt": "2026-12-10T11:00:00Z",
-             "amounts": {"discounts": 10, "subtotal": 109.8, "shippings": 15, "additional": 0, "total": 114.8},
+             "amounts": {"discounts": 10, "subtotal": 139.8, "shippings": 15, "additional": 0, "total": 144.8},
              "payments": [{"method": {"id": "pix", "type": "PIX", "installments": "1", "source": {"name": "Pagar.me"}}}],
              "customer": {"id": "c1", "name": "Maria Silva", "email": "maria@example.com", "document": "12345678900",
                           "type": "INDIVIDUAL", "phone": "11999990000"},
@@ -126,7 +126,9 @@ namespace IntegracaoMoovinV2.Tests
                             "items": [{"id": "i1", "productId": "100", "variationSku": "1001", "quantity": 2,
                                        "price": 59.9, "pricePaid": 49.9,
                                        "specifications": [{"value": "Azul", "attribute": {"label": "Cor"}},
-                                                          {"value": "P", "attribute": {"label": "Tamanho"}}]}]}]}
+                                                          {"value": "P", "attribute": {"label": "Tamanho"}}]},
+                                      {"id": "i2", "productId": "300", "variationSku": "3001", "quantity": 1,
+                                       "price": 30, "pricePaid": 30, "specifications": []}]}]}
             """;
     }
 }

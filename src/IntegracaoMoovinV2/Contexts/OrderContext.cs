@@ -161,8 +161,8 @@ namespace IntegracaoMoovinV2.Contexts
                         command.Parameters.Add("produtoCodigoCor", null);
                         command.Parameters.Add("produtoCodigoTamanho", null);
                         command.Parameters.Add("qtd", orderItem.Quantity);
-                        command.Parameters.Add("cor", colorAttribute.Value);
-                        command.Parameters.Add("tamanho", sizeAttribute.Value);
+                        command.Parameters.Add("cor", colorAttribute?.Value);
+                        command.Parameters.Add("tamanho", sizeAttribute?.Value);
                         command.Parameters.Add("nomeLoja", null);
                         command.Parameters.Add("codLoja", null);
                         command.Parameters.Add("valor", orderItem.Price);
