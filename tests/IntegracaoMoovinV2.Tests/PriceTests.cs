@@ -42,6 +42,12 @@ namespace IntegracaoMoovinV2.Tests
             Assert.Equal(
                 new[] { "1001/S/PRECO", "1002/S/PRECO", "1004/S/PRECO" },
                 StandIns.Rows("SELECT GRADEPRODUTO || '/' || STATUS || '/' || TIPOSINCRONIZACAO FROM SINCRONIZACAOMOOVIN ORDER BY ID"));
+
+            // After a status row is deleted, the next one still gets an ID of its own.
+            StandIns.Execute("DELETE FROM SINCRONIZACAOMOOVIN WHERE ID = 1");
+            StandIns.Execute("UPDATE PRECOS_MOOVIN SET PRECO = 69.9 WHERE GRADEPRODUTO = '1001'");
+            new PriceController().CreateOrAlterPrice();
+            Assert.Equal(new[] { "0" }, StandIns.Rows("SELECT COUNT(*) - COUNT(DISTINCT ID) FROM SINCRONIZACAOMOOVIN"));
         }
     }
 }

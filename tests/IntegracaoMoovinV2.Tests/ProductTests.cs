@@ -1,5 +1,6 @@
 using System.Text.Json.Nodes;
 using IntegracaoMoovinV2.Controllers;
+using IntegracaoMoovinV2.Models;
 using Xunit;
 
 namespace IntegracaoMoovinV2.Tests
@@ -87,6 +88,10 @@ namespace IntegracaoMoovinV2.Tests
             Assert.True((bool)camiseta["active"]!);
             Assert.Equal(4, camiseta["variations"]!.AsArray().Count);
             Assert.Single(standIns.Store.Entries["brand"]);
+
+            // A variation that Moovin refuses (here its product is gone) is an error, not a success.
+            var row = new ProductViewRow { gradeProduto = "9001", largura = "1", altura = "1", peso = "1", comprimento = "1" };
+            Assert.Throws<Exception>(() => new ProductController().CreateVariationProduct(row, "999", null, null));
         }
     }
 }

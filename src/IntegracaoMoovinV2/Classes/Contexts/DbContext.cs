@@ -33,7 +33,13 @@ namespace IntegracaoMoovinV2.Contexts
                         // Iterando sobre as propriedades e acessando informações
                         foreach (PropertyInfo property in properties)
                         {
-                            Type tipo = property.PropertyType;
+                            Type tipo = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+
+                            // Coluna nula em propriedade que não é texto: mantém o valor padrão (nulo, se anulável).
+                            if (reader[property.Name] is DBNull && tipo != typeof(string))
+                            {
+                                continue;
+                            }
 
                             property.SetValue(instance, Convert.ChangeType(
                                 reader[property.Name].ToString(), tipo)
@@ -110,7 +116,7 @@ namespace IntegracaoMoovinV2.Contexts
         public long GetRowCount(string process)
         {
             long count = 0;
-            string query = "SELECT COUNT(*) FROM SINCRONIZACAOMOOVIN";
+            string query = "SELECT COALESCE(MAX(ID), 0) FROM SINCRONIZACAOMOOVIN";
             try
             {
                 string connectionstring = AppSettings.GetValue("connectionString");

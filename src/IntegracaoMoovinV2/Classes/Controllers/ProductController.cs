@@ -322,6 +322,11 @@ namespace IntegracaoMoovinV2.Controllers
             // Chamada à Moovin para criar a variação.
             RestResponse response = ProductRequests.CreateVariation(productId, dbRow.gradeProduto, itemVariation);
 
+            if (!response.IsSuccessful)
+            {
+                throw new Exception($"Erro ao criar variação (ID: {productId}, VARIAÇÃO ID: {dbRow.gradeProduto}). Erro: {response.StatusDescription} {response.ErrorMessage}");
+            }
+
             return null;
         }
 
