@@ -113,9 +113,9 @@ namespace IntegracaoMoovinV2.Contexts
         }
     
 
-        public long GetRowCount(string process)
+        public long GetLastId(string process)
         {
-            long count = 0;
+            long lastId = 0;
             string query = "SELECT COALESCE(MAX(ID), 0) FROM SINCRONIZACAOMOOVIN";
             try
             {
@@ -130,12 +130,12 @@ namespace IntegracaoMoovinV2.Contexts
 
                         while (reader.Read())
                         {
-                            count = Convert.ToInt64(reader[0].ToString());
+                            lastId = Convert.ToInt64(reader[0].ToString());
                         }
 
                     }
                 }
-                return count;
+                return lastId;
             }
             catch (Exception ex)
             {
@@ -150,7 +150,7 @@ namespace IntegracaoMoovinV2.Contexts
 
             try
             {
-                long count = GetRowCount("produtos");
+                long lastId = GetLastId("produtos");
 
                 string connectionstring = AppSettings.GetValue("connectionString");
                 using (OracleConnection conn = new OracleConnection(connectionstring))
@@ -159,7 +159,7 @@ namespace IntegracaoMoovinV2.Contexts
 
                     using (OracleCommand command = new OracleCommand(sql, conn))
                     {
-                        command.Parameters.Add("id", count + 1);
+                        command.Parameters.Add("id", lastId + 1);
                         command.Parameters.Add("gradeProduto", id);
                         command.Parameters.Add("data", DateTime.Now.ToString("dd/MM/yyyy"));
                         command.Parameters.Add("status", status);

@@ -200,7 +200,7 @@ namespace IntegracaoMoovinV2.Contexts
                                        (SELECT CODIGO FROM temp_ec_cliente WHERE CODIGO_PEDIDO = :codigoPedido AND CODIGO = :codigo)";
             try
             {
-                bool isPhysics = customer.Type.Equals("INDIVIDUAL") ? true : false;
+                bool isIndividual = customer.Type.Equals("INDIVIDUAL") ? true : false;
                 string conn = AppSettings.GetValue("connectionString");
 
                 using (OracleConnection dbconn = new OracleConnection(conn))
@@ -212,8 +212,8 @@ namespace IntegracaoMoovinV2.Contexts
                         command.Parameters.Add("codigo", customer.Id);
                         command.Parameters.Add("nome", customer.Name);
                         command.Parameters.Add("telefoneResidencial", null);
-                        command.Parameters.Add("telefoneCelular", isPhysics ? customer.Phone : null);
-                        command.Parameters.Add("telefoneComercial", isPhysics ? null : customer.Phone);
+                        command.Parameters.Add("telefoneCelular", isIndividual ? customer.Phone : null);
+                        command.Parameters.Add("telefoneComercial", isIndividual ? null : customer.Phone);
                         command.Parameters.Add("cpfCnpj", customer.Document);
                         command.Parameters.Add("inscricaoEstadual", null);
                         command.Parameters.Add("email", customer.Email);
@@ -281,7 +281,7 @@ namespace IntegracaoMoovinV2.Contexts
                              (SELECT CODIGO_PEDIDO FROM temp_ec_dados_entrega WHERE CODIGO_PEDIDO =:codigoPedido)";
             try
             {
-                bool isPhysics = order.Customer.Type.Equals("INDIVIDUAL") ? true : false;
+                bool isIndividual = order.Customer.Type.Equals("INDIVIDUAL") ? true : false;
                 string conn = AppSettings.GetValue("connectionString");
                 using (OracleConnection dbconn = new OracleConnection(conn))
                 {
@@ -301,8 +301,8 @@ namespace IntegracaoMoovinV2.Contexts
                         command.Parameters.Add("estado", order.ShippingAddress.State);
                         command.Parameters.Add("email", order.Customer.Email);
                         command.Parameters.Add("telefoneResidencial", null);
-                        command.Parameters.Add("telefoneCelular", isPhysics ? order.Customer.Phone : null);
-                        command.Parameters.Add("telefoneComercial", isPhysics ? null : order.Customer.Phone);
+                        command.Parameters.Add("telefoneCelular", isIndividual ? order.Customer.Phone : null);
+                        command.Parameters.Add("telefoneComercial", isIndividual ? null : order.Customer.Phone);
                         command.Parameters.Add("codigoPedido", order.Id);
                         command.ExecuteNonQuery();
                     }

@@ -336,14 +336,14 @@ namespace IntegracaoMoovinV2.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <param name="gradeCor"></param>
-        /// <param name="alt"></param>
+        /// <param name="colorAttribute"></param>
         /// <returns></returns>
-        public List<Models.Image> GetImages(string id, string gradeCor, Models.Attribute? alt)
+        public List<Models.Image> GetImages(string id, string gradeCor, Models.Attribute? colorAttribute)
         {
             AlternativeAttribute? attributeFilter = null;
-            if (alt != null)
+            if (colorAttribute != null)
             {
-                attributeFilter = new AlternativeAttribute() { attribute = new ShortAttribute { id = alt.Id }, value = gradeCor };
+                attributeFilter = new AlternativeAttribute() { attribute = new ShortAttribute { id = colorAttribute.Id }, value = gradeCor };
             }
 
             return _context.GetImages(id, attributeFilter);
