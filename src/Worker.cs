@@ -37,8 +37,7 @@ namespace IntegracaoMoovinV2
             try
             {
 
-                bool IsAuthenticate = Authorization.Authenticate();
-                if (!IsAuthenticate)
+                if (!Authorization.Authenticate())
                 {
                     return;
                 }

@@ -119,8 +119,7 @@ namespace IntegracaoMoovinV2.Contexts
             string query = "SELECT COALESCE(MAX(ID), 0) FROM SINCRONIZACAOMOOVIN";
             try
             {
-                string connectionstring = AppSettings.GetValue("connectionString");
-                using (OracleConnection conn = new OracleConnection(connectionstring))
+                using (OracleConnection conn = new OracleConnection(connectionString))
                 {
                     conn.Open();
 
@@ -152,8 +151,7 @@ namespace IntegracaoMoovinV2.Contexts
             {
                 long lastId = GetLastId("produtos");
 
-                string connectionstring = AppSettings.GetValue("connectionString");
-                using (OracleConnection conn = new OracleConnection(connectionstring))
+                using (OracleConnection conn = new OracleConnection(connectionString))
                 {
                     conn.Open();
 

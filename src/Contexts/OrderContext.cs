@@ -200,7 +200,7 @@ namespace IntegracaoMoovinV2.Contexts
                                        (SELECT CODIGO FROM temp_ec_cliente WHERE CODIGO_PEDIDO = :codigoPedido AND CODIGO = :codigo)";
             try
             {
-                bool isIndividual = customer.Type.Equals("INDIVIDUAL") ? true : false;
+                bool isIndividual = customer.Type.Equals("INDIVIDUAL");
                 string conn = AppSettings.GetValue("connectionString");
 
                 using (OracleConnection dbconn = new OracleConnection(conn))
@@ -281,7 +281,7 @@ namespace IntegracaoMoovinV2.Contexts
                              (SELECT CODIGO_PEDIDO FROM temp_ec_dados_entrega WHERE CODIGO_PEDIDO =:codigoPedido)";
             try
             {
-                bool isIndividual = order.Customer.Type.Equals("INDIVIDUAL") ? true : false;
+                bool isIndividual = order.Customer.Type.Equals("INDIVIDUAL");
                 string conn = AppSettings.GetValue("connectionString");
                 using (OracleConnection dbconn = new OracleConnection(conn))
                 {

@@ -60,10 +60,8 @@ namespace IntegracaoMoovinV2.Controllers
 
                         if (stock != null)
                         {
-                            int count2 = Convert.ToInt32(stock.total);
-
                             // Caso o estoque da Moovin seja diferente do gestor, realiza a alteração na Moovin para que fique salvo igual
-                            if (count2 != count)
+                            if (stock.total != count)
                             {
                                 RestResponse resp = StockRequests.UpdateStock(prd.idVariacao, count);
 

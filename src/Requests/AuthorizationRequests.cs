@@ -27,7 +27,7 @@ namespace IntegracaoMoovinV2.Requests
                     MaxTimeout = -1
                 };
                 var client = new RestClient(options);
-                var request = new RestRequest("/iam-manager/authentication", Method.Post);
+                var request = new RestRequest(endpoint, Method.Post);
                 request.AddHeader("1eg-Account-Id", accountId);
                 request.AddHeader("1eg-App-Auth", "true");
                 request.AddHeader("1eg-User-RoleType", "MANAGER");
