@@ -34,15 +34,16 @@ namespace IntegracaoMoovinV2.Contexts
                         foreach (PropertyInfo property in properties)
                         {
                             Type tipo = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                            object valor = reader[property.Name];
 
                             // Coluna nula em propriedade que não é texto: mantém o valor padrão (nulo, se anulável).
-                            if (reader[property.Name] is DBNull && tipo != typeof(string))
+                            if (valor is DBNull && tipo != typeof(string))
                             {
                                 continue;
                             }
 
                             property.SetValue(instance, Convert.ChangeType(
-                                reader[property.Name].ToString(), tipo)
+                                valor.ToString(), tipo)
                                 );
                         }
 
